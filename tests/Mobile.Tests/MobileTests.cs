@@ -145,7 +145,6 @@ namespace Mobile.Tests
             Assert.True(parametros.AndroidIncompativel);
             Build.VERSION.SdkInt = 19;
             Assert.False(parametros.AndroidIncompativel);
-            Build.VERSION.SdkInt = 28;
         }
     }
 }
