@@ -2,9 +2,7 @@ namespace Mobile
 {
     public static class Configuracao
     {
-        // App Center's secret; the project has no real one, so it is the all-zero GUID.
-        private const string CHAVE_APP_CENTER = "android=00000000-0000-0000-0000-000000000000";
-
-        public static string ChaveAppCenter() => CHAVE_APP_CENTER;
+        // A placeholder: the project has no real App Center secret.
+        public static string ChaveAppCenter() => "android=00000000-0000-0000-0000-000000000000";
     }
 }

@@ -82,7 +82,7 @@ namespace Android.Content
 
         public object GetSystemService(string name) => name == NotificationService ? notificacoes : throw new NotSupportedException(name);
 
-        // Creates the intent's activity and runs its OnCreate; ClearTop first finishes its running instances.
+        // Creates the intent's activity and runs OnCreate; ClearTop first finishes the running ones.
         public void StartActivity(Intent intent)
         {
             if (intent.Flags.HasFlag(ActivityFlags.ClearTop))

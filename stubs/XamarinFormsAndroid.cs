@@ -44,15 +44,12 @@ namespace Xamarin.Forms.Platform.Android
         public static int ToolbarResource { get; set; }
         public static int TabLayoutResource { get; set; }
 
-        // Writes the main page's title and its labels' text.
+        // Writes the main page's labels' text.
         protected void LoadApplication(Application application)
         {
             Application.SetCurrentApplication(application);
-            foreach (var elemento in application.MainPage.Descendants().Prepend(application.MainPage))
-            {
-                if (elemento is Page { Title: not null } pagina) Console.WriteLine($"[{pagina.Title}]");
+            foreach (var elemento in application.MainPage.Descendants())
                 if (elemento is Label rotulo) Console.WriteLine(rotulo.Text);
-            }
         }
     }
 }

@@ -6,7 +6,6 @@ namespace Mobile.Helpers
 {
     public static class Monitoramento
     {
-        // The exception may be null.
         public static void CrashLog(Exception exception, string mensagem)
         {
             Crashes.TrackError(exception, new Dictionary<string, string> { { "mensagem", mensagem } });

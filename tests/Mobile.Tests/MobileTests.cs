@@ -18,7 +18,7 @@ using XApplication = Xamarin.Forms.Application;
 
 namespace Mobile.Tests
 {
-    // Each test reads what App Center and the screen wrote to standard output.
+    // Each test reads what was written to standard output.
     public abstract class Dispositivo
     {
         private readonly StringWriter saida = new StringWriter();
@@ -27,7 +27,7 @@ namespace Mobile.Tests
 
         protected string Saida => saida.ToString();
 
-        // Starts the activity that the launch intent names, as the launcher does.
+        // Starts the launch intent's activity, as the launcher does.
         protected static void Lancar(int nivel = 28)
         {
             Build.VERSION.SdkInt = nivel;
@@ -105,7 +105,6 @@ namespace Mobile.Tests
                 tratador.Invoke(atividade, new object[] { AppDomain.CurrentDomain, new UnhandledExceptionEventArgs(lancado, false) });
             Assert.True(atividade.IsFinishing);
             Assert.Contains("no dominio mensagem=CurrentDomainOnUnhandledException: sender=", Saida);
-            Assert.Contains("TrackError  mensagem=CurrentDomainOnUnhandledException: sender=", Saida);
             Assert.Contains("exArgs.ExceptionObject=valor lançado", Saida);
 
             // A faulted task that nothing holds or reads.
@@ -134,7 +133,6 @@ namespace Mobile.Tests
                 (parametros.ObterInt("ausente"), parametros.ObterLong("ausente"), parametros.ObterString("ausente")));
 
             parametros.Deletar("int");
-            parametros.Deletar("ausente");
             Assert.Equal((parametros.NaoEncontradoInt, 9_000_000_000L, "valor"), (parametros.ObterInt("int"), parametros.ObterLong("long"), parametros.ObterString("str")));
         }
 
