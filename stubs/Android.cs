@@ -30,10 +30,13 @@ namespace Android.App
 
         protected virtual void OnNewIntent(Intent intent) { }
 
+        protected virtual void OnDestroy() { }
+
         public void Finish()
         {
             IsFinishing = true;
             Running.Remove(this);
+            OnDestroy();
         }
     }
 

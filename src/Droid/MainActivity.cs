@@ -142,6 +142,14 @@ namespace Mobile.Droid
             base.OnNewIntent(intent);
         }
 
+        protected override void OnDestroy()
+        {
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomainOnUnhandledException;
+            TaskScheduler.UnobservedTaskException -= TaskSchedulerOnUnobservedTaskException;
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironmentOnUnhandledException;
+            base.OnDestroy();
+        }
+
         public bool NotificationIsPlayServicesAvailable()
         {
             int resultCode = Android.Gms.Common.GoogleApiAvailability.Instance.IsGooglePlayServicesAvailable(this);

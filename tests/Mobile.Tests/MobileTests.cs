@@ -85,6 +85,10 @@ namespace Mobile.Tests
             Assert.True(atividade.IsFinishing);
             Assert.NotSame(app, Assert.IsType<App>(XApplication.Current));
             Assert.Contains("falha no java mensagem=AndroidEnvironmentOnUnhandledException", Saida);
+
+            // Finished activities have let go of the events.
+            AndroidEnvironment.RaiseThrowable(new Exception("outra falha"));
+            Assert.Equal(2, Saida.Split("outra falha").Length);
         }
 
         [Fact]
