@@ -113,8 +113,7 @@ namespace Mobile.Droid
         private Int32 ConvertPixelsToDp(float pixelValue)
         {
             // The result is truncated toward zero, not rounded.
-            var dp = (int)((pixelValue) / Resources.DisplayMetrics.Density);
-            return dp;
+            return (int)(pixelValue / Resources.DisplayMetrics.Density);
         }
 
         public void OnActivityCreated(Activity activity, Bundle savedInstanceState)
