@@ -175,15 +175,13 @@ namespace Mobile.Droid
         {
             // Código necessário na versão 8 do Android e depois
             // Cada notificação tem de estar em um canal disponível no aparelho
-            if ((int)Build.VERSION.SdkInt < 0x1A) return;
+            if ((int)Build.VERSION.SdkInt < 26) return;
+            var channel = new NotificationChannel(NOTIFICATION_CHANNEL_ID, "FCM Notifications", NotificationImportance.Default)
             {
-                var channel = new NotificationChannel(NOTIFICATION_CHANNEL_ID, "FCM Notifications", NotificationImportance.Default)
-                {
-                    Description = "Firebase Cloud Messages appear in this channel"
-                };
-                var notificationManager = (NotificationManager)GetSystemService(Android.Content.Context.NotificationService);
-                notificationManager.CreateNotificationChannel(channel);
-            }
+                Description = "Firebase Cloud Messages appear in this channel"
+            };
+            var notificationManager = (NotificationManager)GetSystemService(Android.Content.Context.NotificationService);
+            notificationManager.CreateNotificationChannel(channel);
         }
     }
 
